@@ -111,6 +111,31 @@ public static partial class NotificationBase
             OptionModule.Map<string, string>(new NotificationBase.ResourceReaderFunc(assembly), ArrayModule.TryFind<string>(new NotificationBase.ResourceNameMatcher(resourceName), assembly.GetManifestResourceNames())));
     }
 
+    public static string readResource(string resourceName, Assembly assembly)
+    {
+        using (System.IO.StreamReader reader = new System.IO.StreamReader(assembly.GetManifestResourceStream(resourceName)))
+            return reader.ReadToEnd();
+    }
+
+    public static FSharpChoice<IAppStateDataStoreAdapterV1, ChoiceMessage> getAppstate(LoadParametersV3 loadParameters)
+    {
+        return OptionToChoice<ChoiceMessage, IAppStateDataStoreAdapterV1>(
+            ChoiceMessage.NewDoNotTrigger(new Tuple<string, FSharpOption<string>>("appstate_datastore_missing", (FSharpOption<string>)null)),
+            loadParameters.appStateDataStoreAdapter);
+    }
+
+    [Serializable]
+    public sealed class NotificationException : Exception
+    {
+        public IToolboxCustomNotificationV3 notification;
+
+        public NotificationException(IToolboxCustomNotificationV3 notification, string message, FSharpOption<Exception> inner)
+            : base(message, inner == null ? null : inner.Value)
+        {
+            this.notification = notification;
+        }
+    }
+
     internal static void ReportActionOutcome(
         FSharpFunc<string, Unit> logger,
         FSharpFunc<string, FSharpFunc<FSharpOption<string>, FSharpFunc<FSharpOption<FSharpMap<string, string>>, Unit>>> telemetryAction,
@@ -796,6 +821,11 @@ public static partial class NotificationBase
         internal ResourceNameMatcher(string resourceName)
         {
             this.resourceName = resourceName;
+        }
+
+        public override bool Invoke(string name)
+        {
+            return name.EndsWith(this.resourceName, StringComparison.Ordinal);
         }
     }
 
@@ -1543,6 +1573,14 @@ public static partial class NotificationBase
         public LoadParametersV3 loadParameters;
         public IToolboxCustomNotificationV3 notification;
 
+        [DebuggerNonUserCode]
+        internal BuildHtmlBindFunc(NotificationBase.ToolboxNotificationBase @this, LoadParametersV3 loadParameters, IToolboxCustomNotificationV3 notification)
+        {
+            this.@this = @this;
+            this.loadParameters = loadParameters;
+            this.notification = notification;
+        }
+
         public override FSharpChoice<Unit, ChoiceMessage> Invoke(TestInterfaces.TriggerInfo triggerInfo)
         {
             Assembly executingAssembly = Assembly.GetExecutingAssembly();
@@ -1729,6 +1767,19 @@ public static partial class NotificationBase
 
         public FSharpFunc<Exception, FSharpFunc<string, Unit>> telemetryException;
 
+        [DebuggerNonUserCode]
+        internal HandleCallbackBodyFunc(NotificationBase.ToolboxNotificationBase @this, string notificationEvent, IEnumerable<Tuple<string, string>> arguments, IToolboxCustomNotificationV3 notification, LoadParametersV3 loadParameters, FSharpFunc<string, Unit> logger, FSharpFunc<string, FSharpFunc<FSharpOption<string>, FSharpFunc<FSharpOption<FSharpMap<string, string>>, Unit>>> telemetryAction, FSharpFunc<Exception, FSharpFunc<string, Unit>> telemetryException)
+        {
+            this.@this = @this;
+            this.notificationEvent = notificationEvent;
+            this.arguments = arguments;
+            this.notification = notification;
+            this.loadParameters = loadParameters;
+            this.logger = logger;
+            this.telemetryAction = telemetryAction;
+            this.telemetryException = telemetryException;
+        }
+
         public override FSharpAsync<Unit> Invoke(Unit unitVar)
         {
             FSharpChoice<Unit, ChoiceMessage> fsharpChoice = this.@this.handleAction(this.notificationEvent, this.arguments, this.loadParameters, this.notification);
@@ -1769,6 +1820,14 @@ public static partial class NotificationBase
         public string notificationEvent;
 
         public IEnumerable<Tuple<string, string>> arguments;
+
+        [DebuggerNonUserCode]
+        internal HandleCallbackFunc(NotificationBase.ToolboxNotificationBase @this, string notificationEvent, IEnumerable<Tuple<string, string>> arguments)
+        {
+            this.@this = @this;
+            this.notificationEvent = notificationEvent;
+            this.arguments = arguments;
+        }
 
         public override FSharpAsync<Unit> Invoke(Unit unitVar)
         {

@@ -5,7 +5,7 @@ using Microsoft.FSharp.Core;
 using AddOn.Interfaces.V1;
 using Addon.Interfaces.V3;
 using Addon.Common;
-using TestInterfaces;
+using static TestInterfaces;
 
 public static partial class SystemScanWarn
 {

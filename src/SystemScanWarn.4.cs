@@ -1,8 +1,8 @@
 using AddOn.Interfaces.V1;
 using Addon.Common;
-using Addon.Common.UtilitiesV1;
+using static Addon.Common.UtilitiesV1;
 using System;
-using TestInterfaces;
+using static TestInterfaces;
 using Addon.Interfaces.V3;
 using FSharpx;
 using System.Reflection;

@@ -1,7 +1,7 @@
 using System;
 using System.Reflection;
 using AddOn.Interfaces.V1;
-using TestInterfaces;
+using static TestInterfaces;
 using Utilities = Addon.Common.Utilities;
 using FSharpPrintfModule = Microsoft.FSharp.Core.PrintfModule;
 using UtilitiesV1 = Addon.Common.UtilitiesV1;

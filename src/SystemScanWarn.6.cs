@@ -8,7 +8,7 @@ using IEventDataStoreAdapter.V2;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
-using TestInterfaces;
+using static TestInterfaces;
 using ChoiceMessage = Addon.Common.Utilities.ChoiceMessage;
 using TriggerChoice = Microsoft.FSharp.Core.FSharpChoice<TestInterfaces.TriggerInfo, Addon.Common.Utilities.ChoiceMessage>;
 using StringFunc = Microsoft.FSharp.Core.FSharpFunc<string, string>;
@@ -21,6 +21,12 @@ public static partial class SystemScanWarn
     {
         public ScanWarnContext context;
         public IAppStateDataStoreAdapterV1 appStateDataStore;
+
+        internal ResultMappingTrigger(ScanWarnContext context, IAppStateDataStoreAdapterV1 appStateDataStore)
+        {
+            this.context = context;
+            this.appStateDataStore = appStateDataStore;
+        }
 
         public override TriggerChoice Invoke(ScriptResultLogV1 result)
         {
@@ -39,6 +45,11 @@ public static partial class SystemScanWarn
     {
         internal ScanResultFilter()
         {
+        }
+
+        public override bool Invoke(ScriptResultLogV1 x)
+        {
+            return ArrayModule.Contains<string>(x.result.Trim().ToUpperInvariant(), warnKeys);
         }
     }
 
@@ -86,6 +97,12 @@ public static partial class SystemScanWarn
         public ScanWarnContext context;
         public IAppStateDataStoreAdapterV1 appStateDataStore;
 
+        internal RecentScanLookup(ScanWarnContext context, IAppStateDataStoreAdapterV1 appStateDataStore)
+        {
+            this.context = context;
+            this.appStateDataStore = appStateDataStore;
+        }
+
         public override TriggerChoice Invoke(IEventDataStoreAdapterV2 eventDataStore)
         {
             // Only the lower bound is given: results from the last 30 days measured in UTC, with
@@ -116,6 +133,12 @@ public static partial class SystemScanWarn
     {
         public ScanWarnContext context;
         public LoadParametersV3 loadParameters;
+
+        internal EventStoreResolver(ScanWarnContext context, LoadParametersV3 loadParameters)
+        {
+            this.context = context;
+            this.loadParameters = loadParameters;
+        }
 
         public override TriggerChoice Invoke(IAppStateDataStoreAdapterV1 appStateDataStore)
         {
@@ -427,5 +450,10 @@ public static partial class SystemScanWarn
     internal sealed partial class PartialStringFunc2 : StringFunc2
     {
         public StringFunc2 InnerFunc;
+
+        public override StringFunc Invoke(string value)
+        {
+            return new StringFuncAdapterE(InnerFunc.Invoke(value));
+        }
     }
 }

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
-using Addon.Common.Utilities;
-using Addon.Common.UtilitiesV3;
+using static Addon.Common.Utilities;
+using static Addon.Common.UtilitiesV3;
 using Addon.Interfaces.V3;
 using AddOn.Interfaces.V1;
 using Microsoft.FSharp.Collections;

@@ -7,7 +7,7 @@ using AddOn.Interfaces.V1;
 using Addon.Interfaces.V3;
 using ChoiceMessage = Addon.Common.Utilities.ChoiceMessage;
 using LoadParameterMsgs = Addon.Common.UtilitiesV1.LoadParameterMsgs;
-using ParameterStateV1 = Addon.Common.UtilitiesV1.ParameterStateV1;
+using static Addon.Common.UtilitiesV1;
 
 [CompilationMapping(SourceConstructFlags.Module)]
 public static partial class SystemScanWarn {

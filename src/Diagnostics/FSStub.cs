@@ -7,7 +7,7 @@ using FSharpx.Control;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
-using NotificationBase;
+using static NotificationBase;
 
 namespace Diagnostics
 {

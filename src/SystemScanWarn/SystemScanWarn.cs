@@ -1,7 +1,5 @@
-namespace SystemScanWarn
-{
-    using Addon.Common.Utilities;
-    using Addon.Common.UtilitiesV3;
+    using static Addon.Common.Utilities;
+    using static Addon.Common.UtilitiesV3;
     using Addon.Interfaces.V3;
     using AddOn.Interfaces.V1;
     using FSharp.Data;
@@ -97,7 +95,6 @@ namespace SystemScanWarn
             }
         }
     }
-}
 
 namespace Diagnostics
 {
