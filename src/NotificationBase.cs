@@ -838,6 +838,12 @@ public static partial class NotificationBase
 
         internal int notificationVersion;
 
+        protected ToolboxNotificationBase(string notificationId, int notificationVersion)
+        {
+            this.notificationId = notificationId;
+            this.notificationVersion = notificationVersion;
+        }
+
         [CompilationArgumentCounts(new int[] {1, 1})]
         public abstract FSharpChoice<TestInterfaces.TriggerInfo, ChoiceMessage> checkTriggering(LoadParametersV3 p0, IToolboxCustomNotificationV3 p1);
 
@@ -1010,6 +1016,7 @@ public static partial class NotificationBase
         Tuple<bool, string> IToolboxCustomNotificationV3.Load(LoadParametersV3 loadParameters)
         {
             NotificationBase.parameterState.Post(LoadParameterMsgsV3.NewLoad(loadParameters));
+            ParameterStateV1.Post(LoadParameterMsgs.NewLoad(new LoadParametersV1(loadParameters.loggerAdapter)));
             IToolboxCustomNotificationV3 notification = this;
             try
             {

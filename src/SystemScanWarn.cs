@@ -22,6 +22,10 @@ public static partial class SystemScanWarn {
     public class ScanWarnContext : NotificationBase.ToolboxNotificationBase {
         internal TestInterfaces.IHelper mHelper;
 
+        public ScanWarnContext() : base("System.Scan.Warn", 1) {
+            mHelper = new TestInterfaces.DefaultHelper();
+        }
+
         public override FSharpChoice<string, ChoiceMessage> buildHtml(LoadParametersV3 loadParameters, IToolboxCustomNotificationV3 notification, Assembly assembly, TestInterfaces.TriggerInfo triggerInfo) {
             // The bind only runs the ScriptLoader when Notification.html loads from the assembly.
             // Otherwise the resource failure is returned as is.
