@@ -415,12 +415,11 @@ public static partial class SystemScanWarn
                 {
                     string keyToAdd = "notification.System.Scan.Warn.latest.warning.date";
                     System.DateTime utctimestamp = this.scriptResult.timeStamp;
-                    // The round-trip format has no fractional seconds, so the stored value is
-                    // truncated to whole seconds. Two scans within the same second compare as
-                    // equal after a reload and the later one is not treated as new. The literal Z
+                    // The stored value keeps the fractional seconds, so the same scan compares
+                    // as equal after a reload and is not treated as new again. The literal Z
                     // is written without converting, so the value only reads as UTC if timeStamp
                     // already is UTC.
-                    string stamp = utctimestamp.ToString("yyyy-MM-ddTHH:mm:ssZ");
+                    string stamp = utctimestamp.ToString("yyyy-MM-ddTHH:mm:ss.FFFFFFFZ");
                     this.appState.AddEntry(keyToAdd, stamp);
                     isNewWarning = true;
                 }
@@ -443,7 +442,7 @@ public static partial class SystemScanWarn
                     {
                         string keyToUpdate = "notification.System.Scan.Warn.latest.warning.date";
                         System.DateTime timeStamp = this.scriptResult.timeStamp;
-                        string updatedStamp = timeStamp.ToString("yyyy-MM-ddTHH:mm:ssZ");
+                        string updatedStamp = timeStamp.ToString("yyyy-MM-ddTHH:mm:ss.FFFFFFFZ");
                         this.appState.AddEntry(keyToUpdate, updatedStamp);
                         isNewWarning = true;
                     }
@@ -459,7 +458,7 @@ public static partial class SystemScanWarn
                 if (flag)
                 {
                     System.DateTime utc = System.DateTime.UtcNow;
-                    this.appState.AddEntry("notification.System.Scan.Warn.display.date", utc.ToString("yyyy-MM-ddTHH:mm:ssZ"));
+                    this.appState.AddEntry("notification.System.Scan.Warn.display.date", utc.ToString("yyyy-MM-ddTHH:mm:ss.FFFFFFFZ"));
                     this.appState.RemoveEntry("notification.System.Scan.Warn.status");
                     now = utc;
                 }
@@ -472,7 +471,7 @@ public static partial class SystemScanWarn
                     if (storedDisplay == null)
                     {
                         System.DateTime utc_1 = System.DateTime.UtcNow;
-                        this.appState.AddEntry("notification.System.Scan.Warn.display.date", utc_1.ToString("yyyy-MM-ddTHH:mm:ssZ"));
+                        this.appState.AddEntry("notification.System.Scan.Warn.display.date", utc_1.ToString("yyyy-MM-ddTHH:mm:ss.FFFFFFFZ"));
                         now = utc_1;
                     }
                     else
@@ -489,7 +488,7 @@ public static partial class SystemScanWarn
                         else
                         {
                             System.DateTime utc_2 = System.DateTime.UtcNow;
-                            this.appState.AddEntry("notification.System.Scan.Warn.display.date", utc_2.ToString("yyyy-MM-ddTHH:mm:ssZ"));
+                            this.appState.AddEntry("notification.System.Scan.Warn.display.date", utc_2.ToString("yyyy-MM-ddTHH:mm:ss.FFFFFFFZ"));
                             now = utc_2;
                         }
                     }

@@ -93,6 +93,14 @@ public class JobTests : IDisposable
         Load("en", new[] { Warning2DaysAgo, "Script.ScheduledScan|Warning|1|08:30:00" });
         Assert.InRange(notification.DisplayDate, before, DateTime.UtcNow);
         Assert.Equal(ToolboxNotificationStatusV3.Unread, notification.Status);
+
+        string[] withFraction = { "Script.ScheduledScan|Warning|0|00:00:00.5" };
+        Load("en", withFraction);
+        DateTime shown = notification.DisplayDate;
+        Raise("dismiss");
+        Load("en", withFraction);
+        Assert.Equal(shown, notification.DisplayDate);
+        Assert.Equal(ToolboxNotificationStatusV3.Dismissed, notification.Status);
     }
 
     [Fact]

@@ -77,12 +77,13 @@ namespace Addon.Common
         }
 
         /// <summary>
-        /// Reads a "yyyy-MM-ddTHH:mm:ssZ" text back as a UTC time, whatever the local time zone.
+        /// Reads a "yyyy-MM-ddTHH:mm:ss.FFFFFFFZ" text, with or without the fraction, back as a UTC
+        /// time, whatever the local time zone.
         /// </summary>
         public static Tuple<bool, DateTime> ParseISO8601(string text)
         {
             DateTime value;
-            bool parsed = DateTime.TryParseExact(text, "yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out value);
+            bool parsed = DateTime.TryParseExact(text, "yyyy-MM-ddTHH:mm:ss.FFFFFFFZ", CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out value);
             return new Tuple<bool, DateTime>(parsed, value);
         }
 
